@@ -1,0 +1,12 @@
+using UnityEngine;
+using Galtefen.Factory;
+
+public class ShopFloor : MonoBehaviour {
+
+    void Start() {
+    }
+
+    void Update() {
+
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class UVScroller : MonoBehaviour {
+
+    [SerializeField] Vector2 scrollAmountPerSecond = new Vector2(0f, 0.1f);
+
+    // TESTING
+    private MeshRenderer myRenderer;
+    private float offset;
+
+    void Start() {
+
+        // TESTING
+        myRenderer = this.gameObject.GetComponent<MeshRenderer>();
+    }
+
+    void Update() {
+
+        // TESTING
+        offset += 0.01f * Time.deltaTime;
+        // Reading .material gives this renderer its own material instance, so other objects
+        // sharing the material don't scroll.
+        myRenderer.material.mainTextureOffset += (scrollAmountPerSecond * Time.deltaTime);
+    }
+}
