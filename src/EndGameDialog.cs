@@ -39,7 +39,7 @@ public class EndGameDialog : MonoBehaviour {
         // Any scenario without its own case falls through to the generic text.
         switch (scenario) {
 
-            case FactoryConstants.eChallengeScenarios.ONE_PALLET_REGULAR_CHOCOLATE_BARS:
+            case FactoryConstants.eChallengeScenarios.ONE_PALLET_REGULAR_CHCOLATE_BARS:
                 titleText.text = "Regular Bar Scenario Complete!";
                 scenarioDetailsText.text = baseDetails + "(i.e. You made your factory produce a pallet of Regular Chocolate Bars)";
                 break;

@@ -21,7 +21,7 @@ public class FactoryMixTester : MonoBehaviour {
         Debug.Log("Testing Mixed Chocolate:");
         testIngredients.Clear();
         testIngredients.Add(FactoryConstants.eFactoryMaterials.COCOA);
-        testIngredients.Add(FactoryConstants.eFactoryMaterials.NUTS);
+        testIngredients.Add(FactoryConstants.eFactoryMaterials.GRANULATED_SUGAR);
         testIngredients.Add(FactoryConstants.eFactoryMaterials.MILK_INGREDIENTS);
         result = FactoryActions.GetMixResult(testIngredients);
         // Passes only on a non-null result of the expected type; a null result is logged as NULL

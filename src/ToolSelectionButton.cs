@@ -66,6 +66,9 @@ public class ToolSelectionButton : Selectable, ISubmitHandler {
         // them work.
         if (!myImage) { Debug.LogError("ToolSelectionButton:: Missing Image child component. Did you remove this from a button?"); }
 
+        // And my audio source, which plays the select and click sounds.
+        myAudio = GetComponent<AudioSource>();
+
         // Fetch references to all other buttons in scene (so I can reset them)
         allSiblingButtons = FindObjectsOfType<ToolSelectionButton>();
 

@@ -128,9 +128,9 @@ namespace Galtefen.Factory
         /// <param name="buildTileY">The inner Factory matrix Y position where machine will be constructed</param>
         public bool BuildMachineAtLocation( int buildTileX, int buildTileY, FactoryConstants.eFactoryMachines machineType )
         {
-            // rVal starts true and nothing in this method sets it false, so the return value does
-            // not tell a refused build from a successful one.
-            bool rVal = true;
+            // rVal stays false unless the machine is placed, so a refused build (occupied tile,
+            // unknown machine type) answers false.
+            bool rVal = false;
 
             Debug.Log("<color=blue>Factory:: TRYING BUILD of " + machineType + " @(" + buildTileX + "," + buildTileY + "):</color>");
 
@@ -198,6 +198,8 @@ namespace Galtefen.Factory
                             factoryMachines[buildTileX, buildTileY].GetComponent<FactoryMachine>().RefreshMachineSetup();
                         }
 
+                        rVal = true;
+
                     }
                     else
                     {
@@ -208,8 +210,6 @@ namespace Galtefen.Factory
             }
             else
             {
-                // Logged only; an occupied tile and an unknown machine type both still return
-                // true.
                 Debug.Log("Factory:: Could not build at tile (" + buildTileX + "," + buildTileY + "). It contains '" + factoryMachines[buildTileX, buildTileY].gameObject.name + "'");
             }
 
@@ -363,9 +363,9 @@ namespace Galtefen.Factory
                 }
             }
 
-            // Span times span without the +1: machines covering x 2..4 and y 5..5 give (4 - 2) *
-            // (5 - 5) = 0. An empty grid gives (0 - 100) * (0 - 100) = 10000.
-            return ((maxX - minX) * (maxY - minY));
+            // Each span counts both end tiles: machines covering x 2..4 and y 5..5 give (4 - 2 + 1)
+            // * (5 - 5 + 1) = 3. An empty grid gives (0 - 100 + 1) * (0 - 100 + 1) = 9801.
+            return ((maxX - minX + 1) * (maxY - minY + 1));
         }
 
 

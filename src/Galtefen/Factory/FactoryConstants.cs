@@ -158,6 +158,20 @@ namespace Galtefen.Factory
             NEUTRAL
         };
 
+        public enum eMachineConnectionSide
+        {
+
+            /// <summary>
+            /// Numbered 0 to 3 in the order of Factory.GetAdjacentMachines, so a side's value is
+            /// also its index into that array and into a machine's ports and connections.
+            /// </summary>
+            NORTH,
+            EAST,
+            SOUTH,
+            WEST
+
+        };
+
         /// <summary>
         /// The integer value of each code is the index of its error flag material, so adding a code
         /// needs a matching load in FactoryResourcePool.

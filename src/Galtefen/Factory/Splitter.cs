@@ -61,7 +61,7 @@ namespace Galtefen.Factory
             materialProductionCounter -= TimeManager.Instance.DeltaTime;
 
             // The timer runs in every status, but only working, waiting or powered-on machines
-            // hand material on.
+            // hand material on, and only while they hold some.
             if (materialProductionCounter <= 0f) {
 
                 // Reset our timer
@@ -76,7 +76,7 @@ namespace Galtefen.Factory
                     List<FactoryMachine> outputMachines = getConnectedOutputMachines();
 
                     // Any outputs?
-                    if (outputMachines.Count > 0) {
+                    if (outputMachines.Count > 0 && materialQuantityOnHand > 0) {
 
                         // Advances before sending, so the first send goes to index 1 when two or
                         // more outputs exist. If outputs disconnect, the index wraps back to 0.
@@ -87,6 +87,7 @@ namespace Galtefen.Factory
 
                         // Now attempt to move material out to next output machine - use 'first one wins'
                         if (outputMachines[currentOutputIndex].TakeMaterial(materialOnHand, myMachineTileX, myMachineTileY) == FactoryConstants.eMachineResponseCode.OKAY) {
+                            materialQuantityOnHand--;
                             currentMachineStatus = FactoryConstants.eMachineStatus.WORKING_OKAY;
                         }
                         else {
