@@ -27,16 +27,16 @@ namespace FactoryPlayer
         }
 
         /// <summary>
-        /// Loads SCENE (default 1) and runs every line of standard input until the input ends, the
-        /// player quits or the game asks to quit.
+        /// Loads SCENE (default 1) and runs its first frame, then runs each line of standard input
+        /// until the input ends, the player quits or the game asks to quit.
         /// </summary>
         public static int Main(string[] args)
         {
             Player player = new Player(Console.Out);
-            Engine.LoadScene(args.Length > 0 ? int.Parse(args[0]) : 1);
-            string line;
-            while ((line = Console.ReadLine()) != null && player.Run(line))
+            string line = "scene " + (args.Length > 0 ? args[0] : "1");
+            while (line != null && player.Run(line))
             {
+                line = Console.ReadLine();
             }
             return 0;
         }
@@ -75,28 +75,31 @@ namespace FactoryPlayer
                         Input.mousePosition = new Vector3(number(words[1]), number(words[2]), 0f);
                         break;
                     case "hold":
-                        Input.SetButton(words[1], words[2] == "on");
+                        Input.SetButton(name(words, 1), words[words.Length - 1] == "on");
                         break;
                     case "button":
-                        Input.SetButton(words[1], true);
+                        Input.SetButton(name(words, 0), true);
                         frame();
-                        Input.SetButton(words[1], false);
+                        Input.SetButton(name(words, 0), false);
                         frame();
                         break;
                     case "axis":
-                        Input.SetAxis(words[1], number(words[2]));
+                        Input.SetAxis(name(words, 1), number(words[words.Length - 1]));
                         break;
                     case "ui":
                         EventSystem.pointerOverUI = words[1] == "on";
                         break;
                     case "press":
-                        press(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null);
+                        press(words[1], words[2], words.Skip(3).ToArray());
                         break;
                     case "show":
                         show();
                         break;
                     case "scene":
+                        // Loads the scene and runs its first frame, as the engine does before the
+                        // first input.
                         Engine.LoadScene(int.Parse(words[1]));
+                        frame();
                         break;
                     case "quit":
                         return false;
@@ -105,16 +108,34 @@ namespace FactoryPlayer
                         break;
                 }
             }
-            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is OverflowException)
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
             {
                 output.WriteLine("Bad command '" + line.Trim() + "': " + e.Message);
             }
             return !Application.quitRequested;
         }
 
+        /// <summary>
+        /// One frame; when it ends in a scene load, the new scene's first frame runs too, as it
+        /// would before anything is shown.
+        /// </summary>
         private static void frame()
         {
+            int scene = Engine.CurrentScene;
             Engine.RunFrame(frameTime);
+            if (Engine.CurrentScene != scene)
+            {
+                Engine.RunFrame(frameTime);
+            }
+        }
+
+        /// <summary>
+        /// An input name may hold spaces ("Mouse ScrollWheel"): the words after the command, less
+        /// the last `skipLast`.
+        /// </summary>
+        private static string name(string[] words, int skipLast)
+        {
+            return string.Join(" ", words.Skip(1).Take(words.Length - 1 - skipLast));
         }
 
         private static float number(string word)
@@ -141,9 +162,10 @@ namespace FactoryPlayer
 
         /// <summary>
         /// What a UI button does: calls public method M (or sets property M) on the component of the
-        /// active object O that has it, then runs one frame.
+        /// active object O that has it, with the given arguments (ints, texts, enum names; a fresh
+        /// event data for an event-data parameter). A call without event data is a click on the UI.
         /// </summary>
-        private void press(string objectName, string methodName, string argument)
+        private void press(string objectName, string methodName, string[] args)
         {
             GameObject target = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
                 .FirstOrDefault(g => g.name == objectName || g.name == objectName + "(Clone)");
@@ -154,20 +176,37 @@ namespace FactoryPlayer
             }
             foreach (Component component in target.GetComponents<Component>())
             {
-                MethodInfo method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                    .Where(m => m.Name == methodName || m.Name == "set_" + methodName)
-                    .FirstOrDefault(m => m.GetParameters().Length == (argument != null || takesEventData(m) ? 1 : 0));
+                MethodInfo[] methods = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(m => m.Name == methodName || m.Name == "set_" + methodName).ToArray();
+                MethodInfo method = methods.FirstOrDefault(m => m.GetParameters().Length == args.Length || (args.Length == 0 && takesEventData(m)))
+                    ?? methods.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(string));
                 if (method != null)
                 {
+                    string[] given = method.GetParameters().Length == args.Length ? args : new[] { string.Join(" ", args) };
+                    object[] values = method.GetParameters().Select((p, i) => convert(p.ParameterType, given[i])).ToArray();
+                    // A button is clicked with the pointer over the UI: the left button goes down
+                    // in one frame, and the button acts as it comes up in the next.
+                    bool click = !takesEventData(method), overUI = EventSystem.pointerOverUI;
+                    if (click)
+                    {
+                        EventSystem.pointerOverUI = true;
+                        Input.SetMouseButton(0, true);
+                        frame();
+                        Input.SetMouseButton(0, false);
+                    }
                     try
                     {
-                        method.Invoke(component, method.GetParameters().Select(p => convert(p.ParameterType, argument)).ToArray());
+                        method.Invoke(component, values);
                     }
                     catch (TargetInvocationException e)
                     {
                         Debug.LogException(e.InnerException);
                     }
                     frame();
+                    if (click)
+                    {
+                        EventSystem.pointerOverUI = overUI;
+                    }
                     return;
                 }
             }
@@ -184,7 +223,7 @@ namespace FactoryPlayer
         {
             if (typeof(BaseEventData).IsAssignableFrom(type))
             {
-                return Activator.CreateInstance(type, EventSystem.current);
+                return Activator.CreateInstance(type, new object[] { EventSystem.current });
             }
             if (type.IsEnum)
             {

@@ -51,11 +51,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path) as T;
-        }
-
         #region Prefabs
 
         private static JsonElement parse(string file)
