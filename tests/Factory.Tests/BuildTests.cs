@@ -22,6 +22,8 @@ namespace Factory.Tests
             Assert.Contains("INPUT to (50,50)", Info(51, 50));
             Build(51, 50, eFactoryMachines.MIXER);
             Assert.Equal(eFactoryMachines.CONVEYOR, At(51, 50).MachineType);
+            Click(-2, 50);
+            Click(100, 50);
             Assert.Equal(2, Plant.CountNumberOfMachines());
             Assert.Equal(0, Engine.ErrorCount);
         }
@@ -67,6 +69,7 @@ namespace Factory.Tests
             Assert.Equal("Current Tool: Select", Text("GameUIManager/GameUI/SelectedToolText"));
             Assert.True(Obj("GameUIManager/GameUI/MachineInfoWindow").activeSelf);
             Assert.Equal(Info(50, 50), Text("GameUIManager/GameUI/MachineInfoWindow/MachineInfoText"));
+            Assert.False(Obj("GameUIManager/GameUI/MachineInfoWindow/PowerButton").activeSelf);
             Place(50, 51, eFactoryMachines.CONVEYOR);
             Run("wait 0.2");
             Assert.Contains("to (50,51)", Text("GameUIManager/GameUI/MachineInfoWindow/MachineInfoText"));
@@ -79,20 +82,21 @@ namespace Factory.Tests
         [Fact]
         public void DeleteRemovesTheSelectionElseTheHoveredMachineAndNeighboursUnlink()
         {
-            Place(49, 50, eFactoryMachines.HOPPER, eFactoryMachines.CONVEYOR, eFactoryMachines.CONVEYOR);
-            Select(50, 50);
-            Hover(51, 50);
-            Run("key Delete");
-            Assert.Null(At(50, 50));
-            Assert.NotNull(At(51, 50));
-            Assert.DoesNotContain("(50,50)", Info(49, 50));
-            Assert.DoesNotContain("(50,50)", Info(51, 50));
-            Assert.False(Obj("GameUIManager/GameUI/MachineInfoWindow").activeSelf);
-            Run("key Delete");
-            Assert.Null(At(51, 50));
-            Hover(49, 50);
+            Place(49, 50, eFactoryMachines.HOPPER, eFactoryMachines.CONVEYOR, eFactoryMachines.CONVEYOR, eFactoryMachines.HEATER);
+            Assert.Contains("(51,50)", Info(52, 50));
+            Select(49, 50);
+            Hover(50, 50);
             Run("key Delete");
             Assert.Null(At(49, 50));
+            Assert.DoesNotContain("(49,50)", Info(50, 50));
+            Assert.False(Obj("GameUIManager/GameUI/MachineInfoWindow").activeSelf);
+            Run("key Delete");
+            Assert.Null(At(50, 50));
+            Assert.DoesNotContain("(50,50)", Info(51, 50));
+            Hover(51, 50);
+            Run("key Delete");
+            Assert.Null(At(51, 50));
+            Assert.DoesNotContain("(51,50)", Info(52, 50));
             Assert.Equal(0, Engine.ErrorCount);
         }
     }

@@ -26,6 +26,9 @@ namespace Factory.Tests
             Transform indicator = At(50, 50).transform.Find("MaterialIndicator");
             Assert.True(indicator.gameObject.activeSelf);
             Assert.Same(FactoryResourcePool.Instance.GetFactoryMaterialMaterial(eFactoryMaterials.GRANULATED_SUGAR), indicator.GetComponent<MeshRenderer>().sharedMaterial);
+            float x = indicator.position.x;
+            Run("wait 0.2");
+            Assert.InRange(indicator.position.x - x, 0.15f, 0.25f);
             Run("wait 1");
             Assert.Contains("Current Material: None", Info(50, 50));
             Assert.Contains("Current Material: GRANULATED_SUGAR", Info(51, 50));

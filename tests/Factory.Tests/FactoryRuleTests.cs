@@ -46,6 +46,25 @@ namespace Factory.Tests
             Assert.Equal(result, FactoryActions.GetMixResult(new List<eFactoryMaterials>(ingredients)).MaterialType);
         }
 
+        /// <summary>
+        /// The molder's case runs through the player in ProductionTests.
+        /// </summary>
+        [Theory]
+        [InlineData(eFactoryMachines.HEATER)]
+        [InlineData(eFactoryMachines.COOLER)]
+        [InlineData(eFactoryMachines.DEMOLDER)]
+        [InlineData(eFactoryMachines.PACKAGER)]
+        [InlineData(eFactoryMachines.BOXER)]
+        public void EachStageMachinePassesAWrongInputOnAsJunkAndCountsIt(eFactoryMachines type)
+        {
+            Place(50, 50, type, eFactoryMachines.CONVEYOR);
+            MachineBase machine = At<MachineBase>(50, 50);
+            machine.PowerOnMachine();
+            machine.TakeMaterial(Mat(BOXED_NUTTY_CHOCOLATE_BARS), 49, 50);
+            Assert.True(Until(() => Info(51, 50).Contains("Current Material: JUNK"), 1.5f));
+            Assert.Equal(1, Plant.GetWasteCount());
+        }
+
         [Fact]
         public void FootprintCountsEveryTileOfTheBoundingBox()
         {

@@ -49,7 +49,7 @@ namespace Factory.Tests
         {
             Run("scene 1", "press MainMenu " + button);
             Assert.Equal(scene, Engine.CurrentScene);
-            Assert.NotNull(Galtefen.Factory.Factory.Instance);
+            Assert.Single(Object.FindObjectsOfType<Galtefen.Factory.Factory>());
             Assert.Empty(Object.FindObjectsOfType<MainMenu>());
             Assert.Equal(0, Engine.ErrorCount);
         }

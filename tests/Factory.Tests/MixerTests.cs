@@ -50,20 +50,24 @@ namespace Factory.Tests
         }
 
         [Fact]
-        public void MixerHandsItsResultToTheOutputBelt()
+        public void MixerHandsItsResultOnAndCountsAJunkResultAsWaste()
         {
             Place(49, 50, CONVEYOR, MIXER, CONVEYOR);
             Place(50, 51, CONVEYOR);
-            Place(50, 49, CONVEYOR);
             FactoryMachine mixer = At(50, 50);
             Run("wait 0.1");
-            mixer.TakeMaterial(Mat(eFactoryMaterials.MILK_INGREDIENTS), 49, 50);
-            mixer.TakeMaterial(Mat(eFactoryMaterials.COCOA), 50, 51);
+            mixer.TakeMaterial(Mat(eFactoryMaterials.COCOA), 49, 50);
+            mixer.TakeMaterial(Mat(eFactoryMaterials.GRANULATED_SUGAR), 50, 51);
+            Assert.True(Until(() => Info(51, 50).Contains("Current Material: JUNK"), 1.5f));
+            Assert.Equal(1, Plant.GetWasteCount());
+            Place(50, 49, CONVEYOR);
             Run("wait 1.1");
-            Assert.Equal(eMachineStatus.WAITING, mixer.CurrentMachineStatus);
-            mixer.TakeMaterial(Mat(eFactoryMaterials.GRANULATED_SUGAR), 50, 49);
+            mixer.TakeMaterial(Mat(eFactoryMaterials.MILK_INGREDIENTS), 50, 49);
+            mixer.TakeMaterial(Mat(eFactoryMaterials.COCOA), 49, 50);
+            mixer.TakeMaterial(Mat(eFactoryMaterials.GRANULATED_SUGAR), 50, 51);
             Assert.True(Until(() => Info(51, 50).Contains("Current Material: MIXED_CHOCOLATE"), 1.5f));
             Assert.Equal(eMachineStatus.WORKING_OKAY, mixer.CurrentMachineStatus);
+            Assert.Equal(1, Plant.GetWasteCount());
             Assert.Equal(0, Engine.ErrorCount);
         }
     }

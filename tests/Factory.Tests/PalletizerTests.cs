@@ -26,9 +26,13 @@ namespace Factory.Tests
         [Fact]
         public void TwentyFourBoxesMakeAPalletHeldFourSecondsThatCompletesTheScenarioOnce()
         {
-            Plant.BuildMachineAtLocation(50, 50, eFactoryMachines.PALLETIZER);
+            Place(49, 50, eFactoryMachines.CONVEYOR, eFactoryMachines.PALLETIZER);
+            Place(49, 51, eFactoryMachines.HOPPER);
             Toggle(50, 50);
-            Palletizer palletizer = fill(eFactoryMaterials.BOXED_REGULAR_CHOCOLATE_BARS, 24);
+            Palletizer palletizer = fill(eFactoryMaterials.BOXED_REGULAR_CHOCOLATE_BARS, 12);
+            Assert.True(Until(() => palletizer.transform.Find("Platter/Box4").gameObject.activeSelf, 1.2f));
+            Assert.False(palletizer.transform.Find("Platter/Box5").gameObject.activeSelf);
+            fill(eFactoryMaterials.BOXED_REGULAR_CHOCOLATE_BARS, 12);
             Assert.True(Until(() => palletizer.CurrentMachineStatus == eMachineStatus.HOLDING, 1.2f));
             Assert.True(palletizer.transform.Find("Platter/Wrap").gameObject.activeSelf);
             Assert.Equal(eMachineResponseCode.MACHINE_FULL, palletizer.TakeMaterial(Mat(eFactoryMaterials.BOXED_REGULAR_CHOCOLATE_BARS), 49, 50));
@@ -37,7 +41,7 @@ namespace Factory.Tests
             Run("wait 0.3");
             Assert.True(Obj(endScreen).activeSelf);
             Assert.Equal("Regular Bar Scenario Complete!", Text(endScreen + "/TitleText"));
-            Assert.Matches(@"^00:00:\d\d\.\d{3}\n\n\n1\n\n1 square units\n\n0 units$", Text(endScreen + "/StatsValueText"));
+            Assert.Matches(@"^00:00:\d\d\.\d{3}\n\n\n3\n\n4 square units\n\n0 units$", Text(endScreen + "/StatsValueText"));
             Assert.False(palletizer.transform.Find("Platter/Wrap").gameObject.activeSelf);
 
             Run("press GameUIManager HideEndGameScreen", "wait 1");

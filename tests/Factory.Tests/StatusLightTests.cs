@@ -74,6 +74,9 @@ namespace Factory.Tests
             Run("scene 3");
             ErrorFlag flag = Object.Instantiate(Resources.Load("UI/ErrorFlag") as GameObject).GetComponent<ErrorFlag>();
             GameObject mesh = flag.transform.Find("FlagMesh").gameObject;
+            // As a machine does: the new flag is hidden, then shown with a code.
+            flag.HideFlag();
+            Assert.False(mesh.activeSelf);
             flag.ShowFlag(FactoryConstants.eMachineResponseCode.MATERIAL_COLLISION);
             Assert.True(mesh.activeSelf);
             Assert.Equal("Err_MaterialCollision", mesh.GetComponent<MeshRenderer>().sharedMaterial.name);
@@ -83,8 +86,6 @@ namespace Factory.Tests
             Assert.Equal(1.5f, flag.transform.localScale.y, 1);
             runUntil(1f);
             Assert.Equal(1f, flag.transform.localScale.z, 2);
-            flag.HideFlag();
-            Assert.False(mesh.activeSelf);
             Assert.Equal(0, Engine.ErrorCount);
         }
     }
