@@ -124,20 +124,5 @@ namespace Factory.Tests
         {
             return Object.FindObjectsOfType<WasteUnit>();
         }
-
-        /// <summary>
-        /// A scene object below an active root, active or not (path "Root/Child/...").
-        /// </summary>
-        protected static GameObject Obj(string path)
-        {
-            string[] parts = path.Split('/', 2);
-            Transform root = Object.FindObjectsOfType<Transform>().First(t => t.parent == null && t.name == parts[0]);
-            return (parts.Length > 1 ? root.Find(parts[1]) : root).gameObject;
-        }
-
-        protected static string Text(string path)
-        {
-            return Obj(path).GetComponent<TMPro.TextMeshProUGUI>().text;
-        }
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using FactoryPlayer;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 // The stand-in is static state: one test at a time.
@@ -35,6 +37,21 @@ namespace Factory.Tests
             {
                 Player.Run(line);
             }
+        }
+
+        /// <summary>
+        /// A scene object below an active root, active or not (path "Root/Child/...").
+        /// </summary>
+        protected static GameObject Obj(string path)
+        {
+            string[] parts = path.Split('/', 2);
+            Transform root = Object.FindObjectsOfType<Transform>().First(t => t.parent == null && t.name == parts[0]);
+            return (parts.Length > 1 ? root.Find(parts[1]) : root).gameObject;
+        }
+
+        protected static string Text(string path)
+        {
+            return Obj(path).GetComponent<TMPro.TextMeshProUGUI>().text;
         }
 
         public void Dispose()

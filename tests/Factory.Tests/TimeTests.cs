@@ -15,13 +15,13 @@ namespace Factory.Tests
         public void TimeButtonsSetTheScaleAndLabelAndBracketsStepIt()
         {
             Run("scene 3", "wait 0.1", "press GameUIManager PauseTime");
-            Assert.Equal("Paused Time", SceneLookup.Text("TimeScaleText"));
+            Assert.Equal("Paused Time", Text("GameUIManager/GameUI/TimeScaleText"));
             Assert.Equal(0f, TimeManager.Instance.DeltaTime);
             Run("press GameUIManager UseFastForwardTime");
-            Assert.Equal("10x Time", SceneLookup.Text("TimeScaleText"));
+            Assert.Equal("10x Time", Text("GameUIManager/GameUI/TimeScaleText"));
             Assert.Equal(10f * frame, TimeManager.Instance.DeltaTime, 4);
             Run("press GameUIManager UseRegularTime");
-            Assert.Equal("1x Time", SceneLookup.Text("TimeScaleText"));
+            Assert.Equal("1x Time", Text("GameUIManager/GameUI/TimeScaleText"));
             Assert.Equal(frame, TimeManager.Instance.DeltaTime, 4);
             Run("key RightBracket");
             Assert.Equal(1.5f * frame, TimeManager.Instance.DeltaTime, 4);

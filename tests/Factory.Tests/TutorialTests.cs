@@ -11,14 +11,14 @@ namespace Factory.Tests
     {
         private static bool shown(string name)
         {
-            return SceneLookup.Find("GameChallengeManager/TutorialCanvas/" + name).activeSelf;
+            return Obj("GameChallengeManager/TutorialCanvas/" + name).activeSelf;
         }
 
         [Fact]
         public void CardsShowAtLoadAndStepBackEndAndShowAgain()
         {
             Run("scene 2", "wait 0.1");
-            GameObject canvas = SceneLookup.Find("GameChallengeManager/TutorialCanvas");
+            GameObject canvas = Obj("GameChallengeManager/TutorialCanvas");
             Assert.True(canvas.activeSelf && shown("TutorialCard1") && !shown("BackButton"));
             Run("press GameChallengeManager AdvanceTutorial");
             Assert.True(shown("TutorialCard2") && !shown("TutorialCard1") && shown("BackButton"));
@@ -39,7 +39,7 @@ namespace Factory.Tests
             Run("press GameChallengeManager AdvanceTutorial");
             Assert.True(shown("TutorialCard2"));
             Run("press GameChallengeManager AdvanceTutorial", "press GameChallengeManager AdvanceTutorial");
-            Assert.False(SceneLookup.Find("GameChallengeManager/TutorialCanvas").activeSelf);
+            Assert.False(Obj("GameChallengeManager/TutorialCanvas").activeSelf);
             Assert.Equal(0, Engine.ErrorCount);
         }
 
@@ -47,7 +47,7 @@ namespace Factory.Tests
         public void GameplayTutorialFollowsHopperConveyorAndPowerThenCompletes()
         {
             Run("scene 3", "wait 0.1");
-            GameObject helper = SceneLookup.Find("TutorialHelper");
+            GameObject helper = Obj("TutorialHelper");
             Assert.True(helper.transform.Find("PlaceHopperBubble").gameObject.activeSelf);
             Assert.Equal(FactoryGrid.Instance.GetMachineWorldCoordsForFactoryTilePosition(50, 50), helper.transform.position);
 
@@ -61,9 +61,9 @@ namespace Factory.Tests
 
             Run("key Alpha2", "click 50 50", "press GameUIManager ToggleSelectedMachinePower", "click 50 50", "wait 0.3");
             Assert.True(helper.transform.Find("DoneBubble").gameObject.activeSelf);
-            Assert.False(SceneLookup.Find("GameUIManager/GameUI/TutorialCompleteMessage").activeSelf);
+            Assert.False(Obj("GameUIManager/GameUI/TutorialCompleteMessage").activeSelf);
             Run("wait 2");
-            Assert.True(SceneLookup.Find("GameUIManager/GameUI/TutorialCompleteMessage").activeSelf);
+            Assert.True(Obj("GameUIManager/GameUI/TutorialCompleteMessage").activeSelf);
             Assert.True(helper == null);
             Assert.Equal(0, Engine.ErrorCount);
         }
