@@ -51,6 +51,7 @@ public class CreditsMonster : MonoBehaviour {
         if(atHome) {
             mySpeaker.Play();
             moveNow = true;
+            atHome = false;
         }
     }
 

@@ -62,8 +62,11 @@ namespace Factory.Tests
             AudioSource speaker = monster.GetComponent<AudioSource>();
             Assert.True(speaker.isPlaying);
             Assert.InRange(monster.position.x, 39f, 40f);
+            // A press during the run neither moves it further nor starts the stopped audio again.
+            speaker.Stop();
             Run("press MainMenu RollCredits");
             Assert.InRange(monster.position.x, 39f, 40f);
+            Assert.False(speaker.isPlaying);
             Run("wait 1.5");
             Assert.Equal(41f, monster.position.x);
             Assert.False(speaker.isPlaying);

@@ -32,6 +32,8 @@ namespace Factory.Tests
             Run("scene 3", "wait 0.1");
             GameFactory.Instance.BuildMachineAtLocation(50, 50, FactoryConstants.eFactoryMachines.HOPPER);
             GameFactory.Instance.BuildMachineAtLocation(60, 60, FactoryConstants.eFactoryMachines.CONVEYOR);
+            // A new machine is powered off and shows the green-off light before any status change.
+            Assert.Equal("MachineStatusGreen_Off", light(50, 50));
             // A lone conveyor waits: yellow, flipping once a second.
             Run("wait 0.5");
             Assert.Equal("MachineStatusYellow_On", light(60, 60));
