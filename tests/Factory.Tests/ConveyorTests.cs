@@ -64,6 +64,23 @@ namespace Factory.Tests
             Assert.Contains("Current Material: GRANULATED_SUGAR", Info(50, 50));
         }
 
+        /// <summary>
+        /// The hopper west of (50,50) turns its link to (51,50) into an OUTPUT, then goes; a unit
+        /// from (51,50) meets that output.
+        /// </summary>
+        [Fact]
+        public void ADeliveryFromTheTileABeltOutputsToFlagsACollisionAtOnce()
+        {
+            Place(50, 50, CONVEYOR, CONVEYOR);
+            Place(49, 50, HOPPER);
+            Plant.RemoveMachineAtLocation(49, 50);
+            Assert.Equal(eMachineResponseCode.MATERIAL_COLLISION, At(50, 50).TakeMaterial(Mat(eFactoryMaterials.COCOA), 51, 50));
+            Assert.Contains("OUTPUT to (51,50)", Info(50, 50));
+            ErrorFlag flag = Object.FindObjectsOfType<ErrorFlag>().Single();
+            Assert.True(flag.transform.Find("FlagMesh").gameObject.activeSelf);
+            Assert.Equal(new Vector3(50f, 1.6f, 50f), flag.transform.position);
+        }
+
         [Fact]
         public void BeltsBuiltBeforeTheHopperTakeTheDirectionOfTheFirstUnitAndTurnCorners()
         {

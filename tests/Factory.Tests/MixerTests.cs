@@ -20,6 +20,7 @@ namespace Factory.Tests
         {
             Place(48, 50, HOPPER, CONVEYOR, MIXER, CONVEYOR);
             Place(50, 51, CONVEYOR);
+            Toggle(50, 50);
             Select(48, 50);
             Run("press GameUIManager ToggleSelectedMachinePower", "wait 1.5", "press MaterialDropdown value 1", "wait 1",
                 "press MaterialDropdown value 2", "wait 1", "press GameUIManager ToggleSelectedMachinePower");
@@ -31,11 +32,15 @@ namespace Factory.Tests
             Assert.False(Obj("GameUIManager/GameUI/MachineInfoWindow/ClearJamButton").activeSelf);
         }
 
+        /// <summary>
+        /// A blocked mixer refuses more and keeps its batch until an output is linked.
+        /// </summary>
         [Fact]
         public void MixerWaitsBelowTwoInputsBlocksWithoutOutputAndRefusesWhileJammed()
         {
             Place(49, 50, CONVEYOR, MIXER);
             FactoryMachine mixer = At(50, 50);
+            Toggle(50, 50);
             Run("wait 0.1");
             mixer.TakeMaterial(Mat(eFactoryMaterials.COCOA), 49, 50);
             mixer.TakeMaterial(Mat(eFactoryMaterials.GRANULATED_SUGAR), 49, 50);
@@ -43,18 +48,21 @@ namespace Factory.Tests
             Assert.Equal(eMachineStatus.WAITING, mixer.CurrentMachineStatus);
             Place(50, 51, CONVEYOR);
             Assert.True(Until(() => mixer.CurrentMachineStatus == eMachineStatus.BLOCKED, 1.5f));
-            Run("wait 1.1");
+            Assert.Equal(eMachineResponseCode.MACHINE_FULL, mixer.TakeMaterial(Mat(eFactoryMaterials.MILK_INGREDIENTS), 49, 50));
+            Place(51, 50, CONVEYOR);
+            Assert.True(Until(() => Info(51, 50).Contains("Current Material: JUNK"), 1.5f));
             mixer.TakeMaterial(Mat(eFactoryMaterials.MILK_INGREDIENTS), 49, 50);
             Assert.True(Until(() => mixer.CurrentMachineStatus == eMachineStatus.JAMMED, 1.5f));
             Assert.Equal(eMachineResponseCode.MACHINE_FULL, mixer.TakeMaterial(Mat(eFactoryMaterials.COCOA), 49, 50));
         }
 
         [Fact]
-        public void MixerHandsItsResultOnAndCountsAJunkResultAsWaste()
+        public void MixerHandsItsResultOnCountsAJunkResultAsWasteAndStopsWhenPoweredOff()
         {
             Place(49, 50, CONVEYOR, MIXER, CONVEYOR);
             Place(50, 51, CONVEYOR);
             FactoryMachine mixer = At(50, 50);
+            Toggle(50, 50);
             Run("wait 0.1");
             mixer.TakeMaterial(Mat(eFactoryMaterials.COCOA), 49, 50);
             mixer.TakeMaterial(Mat(eFactoryMaterials.GRANULATED_SUGAR), 50, 51);
@@ -68,6 +76,9 @@ namespace Factory.Tests
             Assert.True(Until(() => Info(51, 50).Contains("Current Material: MIXED_CHOCOLATE"), 1.5f));
             Assert.Equal(eMachineStatus.WORKING_OKAY, mixer.CurrentMachineStatus);
             Assert.Equal(1, Plant.GetWasteCount());
+            Run("press GameUIManager ToggleSelectedMachinePower", "wait 1.1");
+            Assert.Equal(eMachineStatus.POWERED_OFF, mixer.CurrentMachineStatus);
+            Assert.Equal(eMachineResponseCode.MACHINE_FULL, mixer.TakeMaterial(Mat(eFactoryMaterials.COCOA), 49, 50));
             Assert.Equal(0, Engine.ErrorCount);
         }
     }

@@ -70,6 +70,9 @@ namespace Factory.Tests
             }
         }
 
+        /// <summary>
+        /// After the purge, more than a pallet's worth within one interval still makes a pallet.
+        /// </summary>
         [Fact]
         public void ASecondTypeJamsThePalletizerAndClearingCountsTheStockAsWaste()
         {
@@ -82,6 +85,9 @@ namespace Factory.Tests
             palletizer.UnJamMachine();
             Assert.Equal(5, Plant.GetWasteCount());
             Assert.Equal(eMachineStatus.WAITING, palletizer.CurrentMachineStatus);
+            fill(eFactoryMaterials.BOXED_REGULAR_CHOCOLATE_BARS, 27);
+            Assert.True(Until(() => palletizer.CurrentMachineStatus == eMachineStatus.HOLDING, 1.2f));
+            Assert.Equal(0, Engine.ErrorCount);
         }
     }
 }

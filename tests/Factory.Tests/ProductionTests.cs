@@ -68,7 +68,7 @@ namespace Factory.Tests
                 CONVEYOR, DEMOLDER, CONVEYOR, PACKAGER, CONVEYOR, BOXER, CONVEYOR, PALLETIZER);
             Place(49, 51, HOPPER, CONVEYOR);
             Place(49, 49, HOPPER, CONVEYOR);
-            foreach (int x in new[] { 52, 54, 56, 58, 60, 62, 64 })
+            foreach (int x in new[] { 50, 52, 54, 56, 58, 60, 62, 64 })
             {
                 Toggle(x, 50);
             }

@@ -143,12 +143,13 @@ namespace Galtefen.Factory
             // Are we missing an input connection?
             if ( getMyInputConnection() == null )
             {
-                // Every connection that matches the source tile becomes INPUT. RefreshMachineSetup
-                // then turns a remaining UNDEFINED link into OUTPUT and cascades through
-                // neighbouring conveyors.
+                // Every connection that matches the source tile becomes INPUT, unless it is already
+                // our OUTPUT: that sender faces us, which the collision check below flags.
+                // RefreshMachineSetup then turns a remaining UNDEFINED link into OUTPUT and cascades
+                // through neighbouring conveyors.
                 for ( int conns = 0; conns < _conveyorConnections.Count; conns++ )
                 {
-                    if ( _conveyorConnections[conns].ConnectionX == sourceX && _conveyorConnections[conns].ConnectionY == sourceY )
+                    if ( _conveyorConnections[conns].ConnectionX == sourceX && _conveyorConnections[conns].ConnectionY == sourceY && _conveyorConnections[conns].ConnectionType != FactoryConstants.eMachineConnectionType.OUTPUT )
                     {
                         _conveyorConnections[conns].ConnectionType = FactoryConstants.eMachineConnectionType.INPUT;
 
@@ -160,7 +161,6 @@ namespace Galtefen.Factory
             // Are we facing the source tile? If so, there's a collision
             if ( HasOutputFacingTile( sourceX, sourceY ) )
             {
-                // Any earlier INPUT adoption for this sender is not undone here.
                 lastResponseCode = FactoryConstants.eMachineResponseCode.MATERIAL_COLLISION;
                 currentMachineStatus = FactoryConstants.eMachineStatus.BLOCKED;
             }

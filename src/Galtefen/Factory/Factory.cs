@@ -236,10 +236,10 @@ namespace Galtefen.Factory
                 FactoryMachine[] adjacentMachines = GetAdjacentMachines ( tileX, tileY );
                 factoryMachines[ tileX, tileY ].GetComponent<FactoryMachine>().TeardownMachineSetup( adjacentMachines );
 
-                // Destroy is deferred to the end of the frame, and the slot is not cleared here;
-                // the tile reads as occupied until Unity destroys the object, after which Unity's
-                // null comparison treats it as empty.
+                // Destroy is deferred to the end of the frame, so the slot is cleared here and the
+                // tile reads as empty at once.
                 Destroy( factoryMachines[tileX, tileY] );
+                factoryMachines[ tileX, tileY ] = null;
             }
             else
             {

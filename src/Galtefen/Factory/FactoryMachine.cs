@@ -253,7 +253,7 @@ namespace Galtefen.Factory
 
         /// <summary>
         /// Shows the error flag above this machine with the given code. If no flag exists yet,
-        /// one is created and kept hidden.
+        /// one is created first.
         /// </summary>
         protected void showErrorFlag ( FactoryConstants.eMachineResponseCode code )
         {
@@ -266,10 +266,9 @@ namespace Galtefen.Factory
             }
             else
             {
-                // The first call only creates the flag and hides it, without showing the code; the
-                // code is shown from the second call on.
+                // The first call creates the flag, then places and shows it as any later call does.
                 myErrorFlag = GameObject.Instantiate( Resources.Load("UI/ErrorFlag") as GameObject ).GetComponent<ErrorFlag>();
-                myErrorFlag.HideFlag();
+                showErrorFlag( code );
             }
         }
 

@@ -50,7 +50,7 @@ namespace Galtefen.Factory
         }
 
         /// <summary>
-        /// Runs on the timer regardless of power status. Inputs are only accepted while WAITING or
+        /// Runs on the timer unless powered off. Inputs are only accepted while WAITING or
         /// WORKING_OKAY, so the status set here also gates TakeMaterial.
         /// </summary>
         public override void PerformMachineProcessingCycle() {
@@ -61,7 +61,7 @@ namespace Galtefen.Factory
             // The counter starts at zero, so the first cycle acts at once. After that it acts
             // about once per interval, and leftover negative time is discarded rather than carried
             // over.
-            if (materialProductionCounter <= 0f) {
+            if (materialProductionCounter <= 0f && currentMachineStatus != FactoryConstants.eMachineStatus.POWERED_OFF) {
 
                 // Reset our timer
                 materialProductionCounter = materialProductionInterval;
@@ -118,13 +118,6 @@ namespace Galtefen.Factory
                                 matKeys.Add(type.Key);
                             }
 
-                            // Subtract one from each material
-                            for (int i = 0; i < matKeys.Count; i++) {
-                                // Inputs are consumed before the hand-off. If the output refuses,
-                                // this batch is lost, not retried.
-                                materialQuantities[matKeys[i]] -= 1;
-                            }
-
                             FactoryMaterial outputMaterial = FactoryActions.GetMixResult(matKeys);
 
                             MachineConnection outputMachineConnection = getOutputMachineConnection();
@@ -134,6 +127,12 @@ namespace Galtefen.Factory
                                 if (outputMachineConnection.ConnectedMachine.TakeMaterial(outputMaterial, this.myMachineTileX, this.myMachineTileY) == FactoryConstants.eMachineResponseCode.OKAY) {
 
                                     currentMachineStatus = FactoryConstants.eMachineStatus.WORKING_OKAY;
+
+                                    // Subtract one from each material. Inputs are consumed only
+                                    // once the output accepts, so a refused batch is retried.
+                                    for (int i = 0; i < matKeys.Count; i++) {
+                                        materialQuantities[matKeys[i]] -= 1;
+                                    }
 
                                     if (outputMaterial.MaterialType == FactoryConstants.eFactoryMaterials.JUNK) {
                                         // Junk is only counted as waste when it was actually
@@ -151,8 +150,7 @@ namespace Galtefen.Factory
                             }
                             else {
 
-                                // With no output connection, the inputs were still consumed this
-                                // cycle.
+                                // With no output connection, the inputs are kept for a later cycle.
                                 currentMachineStatus = FactoryConstants.eMachineStatus.BLOCKED;
                                 Debug.Log("Mixer '" + this.ToString() + "' blocked. I have no machine to give the output to.");
 
@@ -189,8 +187,7 @@ namespace Galtefen.Factory
 
         /// <summary>
         /// Adds the sender's whole MaterialQuantity to that type's tally. In any status other than
-        /// WAITING, WORKING_OKAY or JAMMED, it returns OKAY without storing anything, so the
-        /// material is silently dropped.
+        /// WAITING or WORKING_OKAY it refuses with MACHINE_FULL, so the sender keeps the material.
         /// </summary>
         public override FactoryConstants.eMachineResponseCode TakeMaterial(FactoryMaterial material, int sourceX, int sourceY) {
 
@@ -226,8 +223,9 @@ namespace Galtefen.Factory
                 }
 
             }
-            else if (currentMachineStatus == FactoryConstants.eMachineStatus.JAMMED) {
+            else {
 
+                // Jammed, blocked or powered off, the sender keeps its material.
                 // It's not us filling this machine up. Need to wait for this machine to get enough room
                 responseCode = FactoryConstants.eMachineResponseCode.MACHINE_FULL;
 

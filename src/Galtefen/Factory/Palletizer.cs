@@ -103,7 +103,9 @@ namespace Galtefen.Factory
                         previousPercentComplete = percentComplete;
                         palletPlatter.transform.Rotate(new Vector3(0f, 15f, 0f));
 
-                        completedBoxIndex = Mathf.FloorToInt(percentComplete * boxes.Length);
+                        // Capped at boxes.Length, as refreshBoxes requires, when more than a
+                        // pallet's worth arrived within one interval.
+                        completedBoxIndex = Mathf.Clamp(Mathf.FloorToInt(percentComplete * boxes.Length), 0, boxes.Length);
 
                         refreshBoxes(completedBoxIndex);
                     }
@@ -250,12 +252,13 @@ namespace Galtefen.Factory
 
         }
         /// <summary>
-        /// Everything held counts as waste. The palletType reset keeps a later hold from completing
-        /// a challenge with a stale type.
+        /// Everything held counts as waste, and the boxes it showed are hidden. The palletType reset
+        /// keeps a later hold from completing a challenge with a stale type.
         /// </summary>
         public override void UnJamMachine() {
 
             Factory.Instance.RegisterWaste(quantityOfInputMaterialOnHand);
+            hideAllBoxes();
             inputMaterialOnHand = null;
             palletType = FactoryConstants.eFactoryMaterials.JUNK;
             quantityOfInputMaterialOnHand = 0;
