@@ -62,12 +62,12 @@ namespace Galtefen.Factory
 
                 // Indices 0 to 5 follow the eLightColors order: red off/on, yellow off/on, green
                 // off/on.
-                statusLightMaterials[0] = (Resources.Load("Materials/StatusLights/MachineStatusRed_Off") as Material);
-                statusLightMaterials[1] = (Resources.Load("Materials/StatusLights/MachineStatusRed_On") as Material);
-                statusLightMaterials[2] = (Resources.Load("Materials/StatusLights/MachineStatusYellow_Off") as Material);
-                statusLightMaterials[3] = (Resources.Load("Materials/StatusLights/MachineStatusYellow_On") as Material);
-                statusLightMaterials[4] = (Resources.Load("Materials/StatusLights/MachineStatusGreen_Off") as Material);
-                statusLightMaterials[5] = (Resources.Load("Materials/StatusLights/MachineStatusGreen_On") as Material);
+                statusLightMaterials[(int)FactoryConstants.eLightColors.RED_OFF] = (Resources.Load("Materials/StatusLights/MachineStatusRed_Off") as Material);
+                statusLightMaterials[(int)FactoryConstants.eLightColors.RED_ON] = (Resources.Load("Materials/StatusLights/MachineStatusRed_On") as Material);
+                statusLightMaterials[(int)FactoryConstants.eLightColors.YELLOW_OFF] = (Resources.Load("Materials/StatusLights/MachineStatusYellow_Off") as Material);
+                statusLightMaterials[(int)FactoryConstants.eLightColors.YELLOW_ON] = (Resources.Load("Materials/StatusLights/MachineStatusYellow_On") as Material);
+                statusLightMaterials[(int)FactoryConstants.eLightColors.GREEN_OFF] = (Resources.Load("Materials/StatusLights/MachineStatusGreen_Off") as Material);
+                statusLightMaterials[(int)FactoryConstants.eLightColors.GREEN_ON] = (Resources.Load("Materials/StatusLights/MachineStatusGreen_On") as Material);
 
 
                 // Error Flags
@@ -77,17 +77,17 @@ namespace Galtefen.Factory
                 // Index equals the integer value of eMachineResponseCode, and slots are filled out
                 // of order. Only slot 4 (MATERIAL_COLLISION) gets its own flag; every other code
                 // shows the generic flag.
-                errorFlagMaterials[1] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
-                errorFlagMaterials[5] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
-                errorFlagMaterials[6] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.INVALID_OPERATION] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.MACHINE_FULL] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.MACHINE_OFF] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
 
-                errorFlagMaterials[4] = (Resources.Load("Materials/UI/ErrorFlags/Err_MaterialCollision") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.MATERIAL_COLLISION] = (Resources.Load("Materials/UI/ErrorFlags/Err_MaterialCollision") as Material);
 
-                errorFlagMaterials[2] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
-                errorFlagMaterials[0] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
-                errorFlagMaterials[3] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
-                errorFlagMaterials[7] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
-                errorFlagMaterials[8] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.OKAY] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.UNDEFINED] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.WRONG_MATERIAL] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.INSUFFICIENT_MATERIAL] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
+                errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.MACHINE_DOWN] = (Resources.Load("Materials/UI/ErrorFlags/Err_Undefined") as Material);
 
 
                 // Conveyor / Material Prefab Type Indicators, e.g.: 'this is JUNK', 'this is MIXED_CHOCLATE'
@@ -288,7 +288,7 @@ namespace Galtefen.Factory
                 Debug.LogError("FactoryResourcePool.GetStatusLightMaterial():: Asked for unknown eLightColors '" + color + "'");
                 // An out-of-range value falls back to index 0 (RED_OFF) after logging, so the
                 // caller still receives a material.
-                return statusLightMaterials[0];
+                return statusLightMaterials[(int)FactoryConstants.eLightColors.RED_OFF];
 
             }
 
@@ -308,7 +308,7 @@ namespace Galtefen.Factory
 
                 Debug.LogError("FactoryResourcePool.GetErrorFlagMaterial():: Asked for unknown eMachineResponseCode '" + code + "'");
                 // The fallback is index 0, the UNDEFINED slot, which shows the generic error flag.
-                return errorFlagMaterials[0];
+                return errorFlagMaterials[(int)FactoryConstants.eMachineResponseCode.UNDEFINED];
 
             }
 
@@ -328,7 +328,7 @@ namespace Galtefen.Factory
 
                 Debug.LogError("FactoryResourcePool.GetFactoryMaterialMaterial():: Asked for unknown FactoryMaterial '" + material + "'");
                 // The fallback is index 0, the JUNK indicator.
-                return factoryMaterialMaterials[0];
+                return factoryMaterialMaterials[(int)FactoryConstants.eFactoryMaterials.JUNK];
 
             }
 
@@ -352,7 +352,7 @@ namespace Galtefen.Factory
                 Debug.LogError("FactoryResourcePool.GetFactoryMaterial():: Asked for unknown FactoryMaterial '" + materialType + "'");
                 // The fallback is the JUNK FactoryMaterial, so unknown materials are treated as
                 // junk.
-                return factoryMaterials[0];
+                return factoryMaterials[(int)FactoryConstants.eFactoryMaterials.JUNK];
 
             }
 
@@ -373,7 +373,7 @@ namespace Galtefen.Factory
                 Debug.LogError("FactoryResourcePool.GetFactoryMachineData():: Asked for unknown FactoryMachine type '" + machineType + "'");
                 // The fallback is index 0, the NONE slot, which holds the "None" machine data
                 // asset.
-                return factoryMachineData[0];
+                return factoryMachineData[(int)FactoryConstants.eFactoryMachines.NONE];
 
             }
 
