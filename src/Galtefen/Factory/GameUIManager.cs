@@ -348,15 +348,15 @@ namespace Galtefen.Factory {
 
         /// <summary>
         /// machine must be non-null, because GetInformationString is called on it unconditionally.
-        /// wasNull ends up true exactly when machine is non-null and differs from the current
+        /// selectionChanged is true exactly when machine is non-null and differs from the current
         /// selection.
         /// </summary>
         public void RefreshSelectedMachineWindow(FactoryMachine machine) {
 
-            bool wasNull = false;
+            bool selectionChanged = false;
 
             if ((this.selectedMachine == null && machine != null) || (machine != this.selectedMachine && machine != null)) {
-                wasNull = true;
+                selectionChanged = true;
             }
 
             this.selectedMachine = machine;
@@ -381,7 +381,7 @@ namespace Galtefen.Factory {
                     // The dropdown is rebuilt only when the selection changes. Periodic refreshes
                     // of the same hopper therefore leave the player's open dropdown and choice
                     // alone.
-                    if (wasNull) {
+                    if (selectionChanged) {
 
                         materialDropdown.ClearOptions();
 
