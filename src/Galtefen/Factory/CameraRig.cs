@@ -75,7 +75,7 @@ namespace Galtefen.Factory {
                 Debug.LogError("CameraRig:: Cannot find child CameraMountPivot!");
             }
 
-            mainCamera = cameraMountPivot.GetComponentInChildren<Camera>().gameObject.transform;
+            mainCamera = cameraMountPivot.GetComponentInChildren<Camera>().transform;
             if (!mainCamera) {
                 Debug.LogError("CameraRig:: Cannot find child Camera!");
             }
@@ -240,7 +240,7 @@ namespace Galtefen.Factory {
                 }
 
                 //Zoom the Camera in or out if we should be
-                mainCamera.transform.localPosition = Vector3.Lerp(mainCamera.transform.localPosition, cameraMountPivot.localPosition + targetZoomOffset, 0.1f);
+                mainCamera.localPosition = Vector3.Lerp(mainCamera.localPosition, cameraMountPivot.localPosition + targetZoomOffset, 0.1f);
 
                 // Pan the camera if we are using keys to do so
                 if (Mathf.Abs(cameraPanHorizontal) > 0 || Mathf.Abs(cameraPanVertical) > 0) {

@@ -933,7 +933,7 @@ namespace Galtefen.Factory
                 Color redColor = Color.red;
                 redColor.a = 0.5f;
                 Gizmos.color = redColor;
-                Gizmos.DrawWireSphere( this.transform.transform.position - new Vector3( 0, 0.1f, 0 ) + ( FactoryGrid.GetWorldDirectionFromMachineDirection( getDirectionOfFlow() ) * 0.4f ), 0.1f );
+                Gizmos.DrawWireSphere( this.transform.position - new Vector3( 0, 0.1f, 0 ) + ( FactoryGrid.GetWorldDirectionFromMachineDirection( getDirectionOfFlow() ) * 0.4f ), 0.1f );
 
                 // Draw a sphere for the input position
                 Color inputDirectionColor = Color.green;

@@ -185,7 +185,7 @@ namespace Galtefen.Factory
                             // Slots are null for empty or off-grid sides, so they are skipped.
                             if (adjacentMachines[i] != null)
                             {
-                                adjacentMachines[i].GetComponent<FactoryMachine>().RefreshMachineSetup();
+                                adjacentMachines[i].RefreshMachineSetup();
                             }
                         }
 

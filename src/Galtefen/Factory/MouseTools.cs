@@ -23,9 +23,9 @@ namespace Galtefen.Factory
         public enum eToolType { NONE = 0, UI_HOVER = 1, BUILD_MACHINE, SELECT }
 
         [Tooltip("The layer mask you want the mouse to pay attention to. Things in this mask get hit with ray from camera.")]
-        [SerializeField] private LayerMask buildSurfaceMask = (LayerMask)0;
+        [SerializeField] private LayerMask buildSurfaceMask = 0;
         [Tooltip("The layer mask of all the built factory machines. Things in this mask can be selected.")]
-        [SerializeField] private LayerMask factoryMachinesMask = (LayerMask)0;
+        [SerializeField] private LayerMask factoryMachinesMask = 0;
 
         /// <summary>
         /// Seconds between refreshes of the selected machine window. This is about 20 refreshes a

@@ -95,7 +95,7 @@ namespace Galtefen.Factory
 
                     // Fill fraction. For example, 12 of 24 gives 0.5, and with 8 box objects that
                     // shows 4 boxes. It can exceed 1 before the check below resets it.
-                    percentComplete = (float)quantityOfInputMaterialOnHand / (float)boxesPerPallet;
+                    percentComplete = (float)quantityOfInputMaterialOnHand / boxesPerPallet;
 
                     // The platter turns 15 degrees only on cycles where the fraction changed, not
                     // every cycle.
