@@ -7,7 +7,7 @@ using static Galtefen.Factory.FactoryConstants;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Jobs 5-8: building, choosing what to build, selecting and deleting machines.
+    /// Building, choosing what to build, selecting and deleting machines.
     /// </summary>
     public class BuildTests : FactoryPlayTest
     {

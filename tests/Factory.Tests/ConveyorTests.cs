@@ -8,8 +8,8 @@ using static Galtefen.Factory.FactoryConstants.eFactoryMachines;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Job 11 and the rules under it: linking, direction of flow, one unit a second, the waste
-    /// unit at a belt's end, collisions.
+    /// The conveyors and the rules under them: linking, direction of flow, one unit a second, the
+    /// waste unit at a belt's end, collisions.
     /// </summary>
     public class ConveyorTests : FactoryPlayTest
     {

@@ -9,7 +9,7 @@ using static Galtefen.Factory.FactoryConstants.eFactoryMaterials;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Rules the jobs rest on: FactoryActions' stages, the footprint, build refusals and the
+    /// Rules the factory rests on: FactoryActions' stages, the footprint, build refusals and the
     /// resource pool's fallbacks.
     /// </summary>
     public class FactoryRuleTests : FactoryPlayTest

@@ -8,7 +8,7 @@ using Xunit;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Jobs 1-4: the main menu (scene 1).
+    /// The main menu (scene 1).
     /// </summary>
     public class MenuTests : PlayerTest
     {

@@ -7,7 +7,7 @@ using static Galtefen.Factory.FactoryConstants.eFactoryMachines;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Job 14 and the mixer's states: WAITING, BLOCKED, JAMMED and the purge.
+    /// The mixer's jam and its states: WAITING, BLOCKED, JAMMED and the purge.
     /// </summary>
     public class MixerTests : FactoryPlayTest
     {

@@ -6,7 +6,7 @@ using static Galtefen.Factory.FactoryConstants;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Job 15 and the palletizer's rules: the 4 s hold, the scenario for each boxed type, a
+    /// The pallet and the palletizer's rules: the 4 s hold, the scenario for each boxed type, a
     /// second type jamming it.
     /// </summary>
     public class PalletizerTests : FactoryPlayTest

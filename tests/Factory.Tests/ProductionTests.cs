@@ -9,7 +9,7 @@ using static Galtefen.Factory.FactoryConstants.eFactoryMachines;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Jobs 9, 10 and 12: power and jams from the info window, the hopper's material, and the
+    /// Power and jams from the info window, the hopper's material, and the
     /// production chain run through the player.
     /// </summary>
     public class ProductionTests : FactoryPlayTest

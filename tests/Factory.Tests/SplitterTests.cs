@@ -8,7 +8,7 @@ using static Galtefen.Factory.FactoryConstants.eFactoryMachines;
 namespace Factory.Tests
 {
     /// <summary>
-    /// Job 13 and the splitter's hand-offs: round robin, nothing sent before material arrives,
+    /// The splitter and its hand-offs: round robin, nothing sent before material arrives,
     /// one unit off per accepted hand-off, the jam and its purge.
     /// </summary>
     public class SplitterTests : FactoryPlayTest
