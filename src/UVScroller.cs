@@ -22,4 +22,12 @@ public class UVScroller : MonoBehaviour {
         // sharing the material don't scroll.
         myRenderer.material.mainTextureOffset += (scrollAmountPerSecond * Time.deltaTime);
     }
+
+    void OnDestroy() {
+
+        // That instance is not freed along with the object, so it is destroyed here.
+        if (myRenderer) {
+            Destroy(myRenderer.material);
+        }
+    }
 }

@@ -48,6 +48,9 @@ namespace Factory.Tests
             Run("wait 2");
             Assert.Contains("Current Material: None", Info(51, 50));
             Assert.Empty(WasteUnits());
+            // A purge of the empty splitter from the info window.
+            Select(50, 50);
+            Run("press GameUIManager ClearMachineJam");
             Assert.Equal(0, Engine.ErrorCount);
         }
 

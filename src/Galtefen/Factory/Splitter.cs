@@ -161,12 +161,12 @@ namespace Galtefen.Factory
         }
 
         /// <summary>
-        /// Logs materialOnHand's type, so this expects something to have been taken since the last
-        /// purge.
+        /// Drops whatever is held, so the next material fixes the type again. An empty splitter
+        /// logs "nothing" for its type.
         /// </summary>
         public override void UnJamMachine() {
 
-            Debug.Log("Splitter Request Purge: " + materialQuantityOnHand + " units of " + materialOnHand.MaterialType);
+            Debug.Log("Splitter Request Purge: " + materialQuantityOnHand + " units of " + (materialOnHand != null ? materialOnHand.MaterialType.ToString() : "nothing"));
 
             machineEmptyAndClean = true;
             materialQuantityOnHand = 0;
