@@ -305,18 +305,18 @@ namespace Galtefen.Factory
         {
             // Counts occupied tiles at call time, which is not the number of machines placed over
             // the run.
-            int num = 0;
+            int machineCount = 0;
             for( int i = 0; i < FactoryGrid.GridSize; i++ )
             {
                 for( int j = 0; j < FactoryGrid.GridSize; j++ )
                 {
                     if( factoryMachines[ i, j ] != null )
                     {
-                        num++;
+                        machineCount++;
                     }
                 }
             }
-            return num;
+            return machineCount;
         }
 
 
